@@ -553,14 +553,13 @@ namespace BlackDotEraser
             string fileName = Path.GetFileNameWithoutExtension(src_fname); 
             string extensionName = Path.GetExtension(src_fname); 
 
-            // The separator is a fixed backslash, which matches Windows paths.
-            string saveFileName = directoryName + @"\" + fileName + "_fixed" + extensionName;
+            string saveFileName = Path.Combine(directoryName, fileName + "_fixed" + extensionName);
 
             int i = 1;
             // 同名ファイルが存在している場合に (1) とか (234) とかつける。
             while (File.Exists(saveFileName))
             {
-                saveFileName = directoryName + @"\" + fileName + "_fixed(" + i + ")" + extensionName;
+                saveFileName = Path.Combine(directoryName, fileName + "_fixed(" + i + ")" + extensionName);
                 i++;
             }
             return saveFileName;
