@@ -88,9 +88,8 @@ namespace BlackDotEraser
 
                     // UIを動かすためにスレッドを作ってやっています。
                     this.threadA = new Thread(EraseBlackDotProcess);
-                    // The worker writes to tboxLog directly while progress and counts go through
-                    // Invoke; a second pick while one run is busy waits on lockObject rather than
-                    // running in parallel.
+                    // The worker's log lines, progress and counts all go through Invoke; a second
+                    // pick while one run is busy waits on lockObject rather than running in parallel.
                     this.threadA.Start();
                 }
                 else
@@ -138,11 +137,11 @@ namespace BlackDotEraser
                         int height = img.Height;
 
                         // サイズについて表示します
-                        this.tboxLog.AppendText("size : ");
-                        this.tboxLog.AppendText(width.ToString());
-                        this.tboxLog.AppendText("x");
-                        this.tboxLog.AppendText(height.ToString());
-                        this.tboxLog.AppendText("\n");
+                        this.callAppendLog("size : ");
+                        this.callAppendLog(width.ToString());
+                        this.callAppendLog("x");
+                        this.callAppendLog(height.ToString());
+                        this.callAppendLog("\n");
 
                         //配列を作成
                         ArrHighLightDot = new bool[width, height];
@@ -263,9 +262,9 @@ namespace BlackDotEraser
 
                             // 修正結果を保存ファイルを作成します。
                             string newFileName = this.createSaveName(this.filePath);
-                            this.tboxLog.AppendText("\n");
-                            this.tboxLog.AppendText("Save as ");
-                            this.tboxLog.AppendText(newFileName);
+                            this.callAppendLog("\n");
+                            this.callAppendLog("Save as ");
+                            this.callAppendLog(newFileName);
                             // Writes through the quality-100 parameters set in the constructor.
                             srcBmp.Save(newFileName, imageCodecInfo, encParams);
                             
@@ -612,6 +611,20 @@ namespace BlackDotEraser
         }
 
         /// <summary>
+        /// デリゲートでログを書き込む。→ スレッドから直接画面いじらない対応
+        /// </summary>
+        /// <param name="text"></param>
+        private void callAppendLog(string text)
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new appendLogDelegate(this.tboxLog.AppendText), text);
+                return;
+            }
+            this.tboxLog.AppendText(text);
+        }
+
+        /// <summary>
         /// 処理マターな表示を更新
         /// </summary>
         private void updateForm()
@@ -624,6 +637,7 @@ namespace BlackDotEraser
 
         #region デリゲート
         private delegate void updateFormDelegate();
+        private delegate void appendLogDelegate(string text);
         #endregion 
 
         #endregion

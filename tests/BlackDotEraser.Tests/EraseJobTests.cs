@@ -27,16 +27,24 @@ namespace BlackDotEraser.Tests
             Directory.Delete(this.dir, true);
         }
 
+        private static object Field(Form1 form, string name)
+        {
+            return typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
         /// <summary>
-        /// Runs the job as btnFileDialog_Click does after the dialog: filePath set, then
-        /// EraseBlackDotProcess on its own thread while this thread pumps the UI until it ends.
+        /// Runs the job as btnFileDialog_Click does after the dialog: filePath set, the log
+        /// lines written, then EraseBlackDotProcess on its own thread while this thread pumps
+        /// the UI until it ends.
         /// </summary>
         private static void RunJob(Form1 form, string path)
         {
             typeof(Form1).GetField("filePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, path);
+            ((TextBox)Field(form, "tboxLog")).AppendText("open : " + path + "\n処理開始... \n");
             Thread worker = new Thread(form.EraseBlackDotProcess);
             worker.Start();
-            while (!worker.Join(10))
+            // Pumping without a pause, as a message loop does, takes each X event as it comes.
+            while (!worker.Join(0))
             {
                 Application.DoEvents();
             }
@@ -45,7 +53,7 @@ namespace BlackDotEraser.Tests
 
         private static string ControlText(Form1 form, string name)
         {
-            return ((Control)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text;
+            return ((Control)Field(form, name)).Text;
         }
 
         /// <summary>
@@ -129,6 +137,24 @@ namespace BlackDotEraser.Tests
                 }
                 Assert.Equal("100%", ControlText(form, "lblProgress"));
                 Assert.Equal("0", ControlText(form, "lbFixedNum"));
+            }
+        }
+
+        [Fact]
+        public void RepeatedRunsOnOneFormAllEndAndAreNumberedInOrder()
+        {
+            string path = this.SaveJpeg("dots.jpg", Color.White, g => g.FillRectangle(Brushes.Black, 10, 10, 1, 1));
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                // Seven runs fill the log box until it has to scroll.
+                for (int run = 0; run < 7; run++)
+                {
+                    RunJob(form, path);
+                    string name = run == 0 ? "dots_fixed.jpg" : "dots_fixed(" + run + ").jpg";
+                    Assert.True(File.Exists(Path.Combine(this.dir, name)), name);
+                }
             }
         }
     }
