@@ -157,5 +157,29 @@ namespace BlackDotEraser.Tests
                 }
             }
         }
+
+        [Fact]
+        public void FileThatIsNoPictureIsLoggedAndNotSaved()
+        {
+            string path = Path.Combine(this.dir, "broken.jpg");
+            File.WriteAllText(path, "not a picture");
+            string message;
+            using (FileStream fs = File.OpenRead(path))
+            {
+                message = Record.Exception(() => Image.FromStream(fs, false, false)).Message;
+            }
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log.txt");
+            int linesBefore = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                RunJob(form, path);
+
+                Assert.False(File.Exists(Path.Combine(this.dir, "broken_fixed.jpg")));
+                Assert.NotEqual("100%", ControlText(form, "lblProgress"));
+            }
+            Assert.Contains(File.ReadAllLines(log).Skip(linesBefore), line => line.Contains(message));
+        }
     }
 }
