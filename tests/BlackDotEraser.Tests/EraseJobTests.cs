@@ -27,9 +27,9 @@ namespace BlackDotEraser.Tests
             Directory.Delete(this.dir, true);
         }
 
-        private static object Field(Form1 form, string name)
+        private static FieldInfo Field(string name)
         {
-            return typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
         }
 
         /// <summary>
@@ -39,8 +39,8 @@ namespace BlackDotEraser.Tests
         /// </summary>
         private static void RunJob(Form1 form, string path)
         {
-            typeof(Form1).GetField("filePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, path);
-            ((TextBox)Field(form, "tboxLog")).AppendText("open : " + path + "\n処理開始... \n");
+            Field("filePath").SetValue(form, path);
+            ((TextBox)Field("tboxLog").GetValue(form)).AppendText("open : " + path + "\n処理開始... \n");
             Thread worker = new Thread(form.EraseBlackDotProcess);
             worker.Start();
             // Pumping without a pause, as a message loop does, takes each X event as it comes.
@@ -53,7 +53,7 @@ namespace BlackDotEraser.Tests
 
         private static string ControlText(Form1 form, string name)
         {
-            return ((Control)Field(form, name)).Text;
+            return ((Control)Field(name).GetValue(form)).Text;
         }
 
         /// <summary>
