@@ -117,6 +117,11 @@ namespace BlackDotEraser
             // ビット番号で管理したいけれど、とりあえずはバカ正直に配列を使います。
             bool[,] ArrHighLightDot;
             bool[,] ArrBlackDot;
+            Bitmap srcBmp = null;
+
+            // Keeps this run's file even if the user picks another file or cancels the dialog
+            // while it waits or works.
+            string srcPath = this.filePath;
 
             // Serialises runs: each run resets fixedDots and reuses the shared progress fields, so
             // two runs at once would mix their counts.
@@ -129,7 +134,7 @@ namespace BlackDotEraser
 
                     // Opening through a stream in a using block keeps the source file locked only
                     // for the length of the run.
-                    using (FileStream fs = File.OpenRead(this.filePath))
+                    using (FileStream fs = File.OpenRead(srcPath))
                     using (Image img = Image.FromStream(fs,false,false))
                     {
                         // 画像サイズを取得します
@@ -151,7 +156,7 @@ namespace BlackDotEraser
 
                         // 要注意！！ここから
                         // 開いた画像ファイルを書き換えることはできない！ので、一旦Bitmapにコピーしてそちらに書く
-                        Bitmap srcBmp = new Bitmap(img);
+                        srcBmp = new Bitmap(img);
 
                         // GraphicsオブジェクトをImageオブジェクトから取得する
                         using (Graphics g = Graphics.FromImage(srcBmp))
@@ -261,7 +266,7 @@ namespace BlackDotEraser
                             }
 
                             // 修正結果を保存ファイルを作成します。
-                            string newFileName = this.createSaveName(this.filePath);
+                            string newFileName = this.createSaveName(srcPath);
                             this.callAppendLog("\n");
                             this.callAppendLog("Save as ");
                             this.callAppendLog(newFileName);
@@ -290,6 +295,8 @@ namespace BlackDotEraser
                     // Cleared even after an exception, so the flag never stays set after a failed
                     // run.
                     this.flgWorking = false;
+                    // A failed scan or save never reaches 掃除, so the copy is released here too.
+                    if (srcBmp != null) srcBmp.Dispose();
                 }
             }
         }
@@ -528,9 +535,7 @@ namespace BlackDotEraser
                 int red_after = (int)(P.R * (100 - Alpha) / 100f + BrushColor.R * Alpha / 100f);
                 int grn_after = (int)(P.G * (100 - Alpha) / 100f + BrushColor.G * Alpha / 100f);
                 int blu_after = (int)(P.B * (100 - Alpha) / 100f + BrushColor.B * Alpha / 100f);
-                // Alpha is written as 100, not 255, so every blended pixel is stored partly
-                // transparent.
-                destBmp.SetPixel(x, y, Color.FromArgb(100, red_after, grn_after, blu_after));
+                destBmp.SetPixel(x, y, Color.FromArgb(red_after, grn_after, blu_after));
             }
             catch (Exception ex)
             {

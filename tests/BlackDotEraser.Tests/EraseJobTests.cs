@@ -35,18 +35,27 @@ namespace BlackDotEraser.Tests
         /// <summary>
         /// Runs the job as btnFileDialog_Click does after the dialog: filePath set, the log
         /// lines written, then EraseBlackDotProcess on its own thread while this thread pumps
-        /// the UI until it ends.
+        /// the UI until it ends. whileRunning, if given, runs on the UI thread once the worker
+        /// has opened the picture.
         /// </summary>
-        private static void RunJob(Form1 form, string path)
+        private static void RunJob(Form1 form, string path, Action whileRunning = null)
         {
             Field("filePath").SetValue(form, path);
-            ((TextBox)Field("tboxLog").GetValue(form)).AppendText("open : " + path + "\n処理開始... \n");
+            TextBox log = (TextBox)Field("tboxLog").GetValue(form);
+            log.AppendText("open : " + path + "\n処理開始... \n");
+            int start = log.TextLength;
             Thread worker = new Thread(form.EraseBlackDotProcess);
             worker.Start();
             // Pumping without a pause, as a message loop does, takes each X event as it comes.
             while (!worker.Join(0))
             {
                 Application.DoEvents();
+                // The worker waits on the UI thread for each row, so it is still scanning here.
+                if (whileRunning != null && log.Text.IndexOf("size : ", start) >= 0)
+                {
+                    whileRunning();
+                    whileRunning = null;
+                }
             }
             Application.DoEvents();
         }
@@ -111,6 +120,22 @@ namespace BlackDotEraser.Tests
                 }
                 Assert.Equal("100%", ControlText(form, "lblProgress"));
                 Assert.True(int.Parse(ControlText(form, "lbFixedNum")) > 0);
+            }
+        }
+
+        [Fact]
+        public void CancellingTheDialogDuringARunStillSavesThatRun()
+        {
+            string path = this.SaveJpeg("dots.jpg", Color.White, g => g.FillRectangle(Brushes.Black, 10, 10, 1, 1));
+
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                // A cancelled dialog clears filePath, as btnFileDialog_Click does.
+                RunJob(form, path, () => Field("filePath").SetValue(form, ""));
+
+                Assert.True(File.Exists(Path.Combine(this.dir, "dots_fixed.jpg")));
+                Assert.Equal("100%", ControlText(form, "lblProgress"));
             }
         }
 
