@@ -225,7 +225,7 @@ namespace BlackDotEraser
                                                     {
                                                         continue;
                                                     }
-                                                    this.setBush(ref srcBmp, a, src_y, ref c1);
+                                                    this.setBrush(ref srcBmp, a, src_y, ref c1);
                                                     ArrBlackDot[a, src_y] = true;
                                                 }
                                                 this.countup();
@@ -251,7 +251,7 @@ namespace BlackDotEraser
                                                 Color right_color = srcBmp.GetPixel(src_x + 1, src_y);
                                                 if (right_color.R + right_color.G + right_color.B > chk_lum)
                                                 {
-                                                    this.setBush(ref srcBmp, src_x, src_y, ref left_color);
+                                                    this.setBrush(ref srcBmp, src_x, src_y, ref left_color);
                                                     ArrBlackDot[src_x, src_y] = true;
                                                     this.countup();
                                                 }
@@ -486,7 +486,7 @@ namespace BlackDotEraser
         /// <param name="x"></param>
         /// <param name="y"></param>
         /// <param name="BrushColor"></param>
-        private void setBush(ref Bitmap destBmp, int x, int y, ref Color BrushColor)
+        private void setBrush(ref Bitmap destBmp, int x, int y, ref Color BrushColor)
         {
             try
             {
@@ -494,19 +494,19 @@ namespace BlackDotEraser
                 int h = destBmp.Height;
 
                 // 今見ている場所
-                setBush_sub(ref destBmp, x, y, ref BrushColor, 70);
+                this.setBrush_sub(ref destBmp, x, y, ref BrushColor, 70);
 
                 // 上下左右の4ドット
-                if (x > 0) this.setBush_sub(ref destBmp, x - 1, y, ref BrushColor, 40);
-                if (y > 0) this.setBush_sub(ref destBmp, x, y - 1, ref BrushColor, 40);
-                if (w > x + 1) this.setBush_sub(ref destBmp, x + 1, y, ref BrushColor, 30);
-                if (h > y + 1) this.setBush_sub(ref destBmp, x, y + 1, ref BrushColor, 40);
+                if (x > 0) this.setBrush_sub(ref destBmp, x - 1, y, ref BrushColor, 40);
+                if (y > 0) this.setBrush_sub(ref destBmp, x, y - 1, ref BrushColor, 40);
+                if (w > x + 1) this.setBrush_sub(ref destBmp, x + 1, y, ref BrushColor, 30);
+                if (h > y + 1) this.setBrush_sub(ref destBmp, x, y + 1, ref BrushColor, 40);
 
                 // 斜めの4ドット
-                if (x > 0 && y > 0) this.setBush_sub(ref destBmp, x - 1, y - 1, ref BrushColor, 20);
-                if (w > x + 1 && y > 0) this.setBush_sub(ref destBmp, x + 1, y - 1, ref BrushColor, 15);
-                if (x > 0 && h > y + 1) this.setBush_sub(ref destBmp, x - 1, y + 1, ref BrushColor, 20);
-                if (w > x + 1 && h > y + 1) this.setBush_sub(ref destBmp, x + 1, y + 1, ref BrushColor, 15);
+                if (x > 0 && y > 0) this.setBrush_sub(ref destBmp, x - 1, y - 1, ref BrushColor, 20);
+                if (w > x + 1 && y > 0) this.setBrush_sub(ref destBmp, x + 1, y - 1, ref BrushColor, 15);
+                if (x > 0 && h > y + 1) this.setBrush_sub(ref destBmp, x - 1, y + 1, ref BrushColor, 20);
+                if (w > x + 1 && h > y + 1) this.setBrush_sub(ref destBmp, x + 1, y + 1, ref BrushColor, 15);
             }
             catch (Exception ex)
             {
@@ -517,14 +517,14 @@ namespace BlackDotEraser
 
 
         /// <summary>
-        /// 「setBush」の下請け処理
+        /// 「setBrush」の下請け処理
         /// </summary>
         /// <param name="destBmp"></param>
         /// <param name="x"></param>
         /// <param name="y"></param>
         /// <param name="BrushColor"></param>
         /// <param name="Alpha"></param>
-        private void setBush_sub(ref Bitmap destBmp, int x, int y, ref Color BrushColor, int Alpha)
+        private void setBrush_sub(ref Bitmap destBmp, int x, int y, ref Color BrushColor, int Alpha)
         {
             try
             {
