@@ -219,9 +219,9 @@ namespace BlackDotEraser
                                                 // is never painted over.
                                                 for (int a = src_x; a > src_x - n; a--)
                                                 {
-                                                    Color checkCollor = srcBmp.GetPixel(a, src_y);
+                                                    Color checkColor = srcBmp.GetPixel(a, src_y);
                                                     // 判定しているドットの輝度が閾値以上の場合はスキップ
-                                                    if ((checkCollor.R + checkCollor.G + checkCollor.B) >= threshold_low2)
+                                                    if ((checkColor.R + checkColor.G + checkColor.B) >= threshold_low2)
                                                     {
                                                         continue;
                                                     }
@@ -572,15 +572,15 @@ namespace BlackDotEraser
         /// <summary>
         /// 指定した MIME タイプのエンコーダ情報を取得します。
         /// </summary>
-        /// <param name="mineType"></param>
+        /// <param name="mimeType"></param>
         /// <returns></returns>
-        private static ImageCodecInfo GetEncoderInfo(string mineType)
+        private static ImageCodecInfo GetEncoderInfo(string mimeType)
         {
             ImageCodecInfo[] arrEncoder = ImageCodecInfo.GetImageEncoders();
             foreach (ImageCodecInfo info in arrEncoder)
             {
                 // Exact, case-sensitive match against the encoder's MIME type string.
-                if (info.MimeType == mineType)
+                if (info.MimeType == mimeType)
                 {
                     return info;
                 }
