@@ -27,10 +27,9 @@ namespace BlackDotEraser
                 this.filePath = null;
 
                 // JPEG エンコード用
-                long value = 100L;
                 // Quality 100 is the highest JPEG setting, so re-encoding the corrected bitmap
                 // loses as little as the codec allows.
-                this.encParam = new EncoderParameter(Encoder.Quality, value);
+                this.encParam = new EncoderParameter(Encoder.Quality, 100L);
                 this.encParams = new EncoderParameters(1);
                 this.encParams.Param[0] = this.encParam;
                 // GetEncoderInfo returns null when no encoder reports this MIME type; Save is then
@@ -204,7 +203,7 @@ namespace BlackDotEraser
                                         // 1.保存対象ドットから左方向3ドット分までのならきれいに迷光抜けしている可能性があるので、判定する
                                         if (src_x > 1)
                                         {
-                                            const int cntchkdots = (int)3;
+                                            const int cntchkdots = 3;
                                             // Returns the distance to the nearest bright pixel
                                             // within 3 to the left that was not itself painted, or
                                             // 0 when there is none.
